@@ -75,7 +75,7 @@ namespace UnityEngine
     /// <summary>Kept as key=value lines in a text file, written by Save.</summary>
     public static class PlayerPrefs
     {
-        static string file = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "PlayerPrefs.txt");
+        static string file = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", "PlayerPrefs.txt");
         static Dictionary<string, int> values;
 
         internal static string Path
