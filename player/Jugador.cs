@@ -83,7 +83,7 @@ public static class Jugador
             }
             if (objeto.GetComponent<Animator>() is Animator animador)
             {
-                visto += " " + string.Join(" ", animador.parameters.Where(p => p.Value).Select(p => p.Key));
+                visto += " " + string.Join(" ", animador.flags.Where(p => p.Value).Select(p => p.Key));
             }
             Console.WriteLine(visto.TrimEnd());
         }

@@ -17,23 +17,24 @@ namespace UnityEngine
 
     public class Animator : Component
     {
-        internal readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
+        internal readonly Dictionary<string, bool> flags = new Dictionary<string, bool>();
+        internal readonly HashSet<string> triggers = new HashSet<string>();
 
         public void SetBool(string name, bool value)
         {
-            parameters[name] = value;
+            flags[name] = value;
             Engine.Inform(this, $"{name} = {value}");
         }
 
         public void SetTrigger(string name)
         {
-            parameters[name] = true;
+            triggers.Add(name);
             Engine.Inform(this, "trigger " + name);
         }
 
         public void ResetTrigger(string name)
         {
-            parameters[name] = false;
+            triggers.Remove(name);
             Engine.Inform(this, "reset trigger " + name);
         }
     }
