@@ -21,7 +21,7 @@ public abstract class Juego
             Input.Press(tecla, false);
         }
         Engine.Frame();
-        PlayerPrefs.Path = Path.GetTempFileName();
+        PlayerPrefs.FilePath = Path.GetTempFileName();
         Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
         Engine.Report = Visto.Add;
         Escenas.Registrar();

@@ -42,11 +42,13 @@ namespace UnityEngine
         internal static int Frames(float seconds) => Math.Max(1, (int)Math.Ceiling(seconds * 60 - 0.001));
 
         // What a scene is built with is not reported: only what changes after.
-        internal static void Inform(Object obj, string what)
+        internal static void Inform(Object obj, string what) => Say(obj.name + " " + what);
+
+        static void Say(string line)
         {
             if (!building)
             {
-                Report?.Invoke(FormattableString.Invariant($"{Time.time,7:0.00}  {obj.name} {what}"));
+                Report?.Invoke(FormattableString.Invariant($"{Time.time,7:0.00}  ") + line);
             }
         }
 
@@ -55,7 +57,7 @@ namespace UnityEngine
         {
             if (!Scenes.TryGetValue(name, out Action build))
             {
-                Report?.Invoke($"Scene '{name}' is not in this build; {Scene} stays open.");
+                Say($"scene {name} is not in this build; {Scene} stays open");
                 return;
             }
             foreach (GameObject obj in Objects)
@@ -68,7 +70,7 @@ namespace UnityEngine
             contacts.Clear();
             loading.Clear();
             Scene = name;
-            Report?.Invoke(FormattableString.Invariant($"{Time.time,7:0.00}  scene {name} opens"));
+            Say($"scene {name} opens");
             building = true;
             build();
             building = false;

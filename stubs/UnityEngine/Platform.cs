@@ -75,10 +75,11 @@ namespace UnityEngine
     /// <summary>Kept as key=value lines in a text file, written by Save.</summary>
     public static class PlayerPrefs
     {
-        static string file = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", "PlayerPrefs.txt");
+        static string file = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", "PlayerPrefs.txt");
         static Dictionary<string, int> values;
 
-        internal static string Path
+        internal static string FilePath
         {
             get => file;
             set
@@ -98,7 +99,7 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllLines(file, Values.Select(p => p.Key + "=" + p.Value));
         }
     }
