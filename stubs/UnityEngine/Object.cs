@@ -58,8 +58,6 @@ namespace UnityEngine
             Engine.Objects.Add(this);
         }
 
-        public bool activeSelf => active;
-
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
