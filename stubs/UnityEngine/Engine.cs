@@ -74,15 +74,20 @@ namespace UnityEngine
             building = true;
             build();
             building = false;
-            List<GameObject> built = Objects.ToList();
-            foreach (AudioSource source in built.SelectMany(o => o.components.OfType<AudioSource>()))
+            foreach (AudioSource source in Objects.SelectMany(o => o.components.OfType<AudioSource>()))
             {
                 if (source.playOnAwake && source.clip != null)
                 {
                     source.Play();
                 }
             }
-            foreach (MonoBehaviour b in built.SelectMany(o => o.components.OfType<MonoBehaviour>()))
+            Wake(0);
+        }
+
+        // Awake on each behaviour of the objects added to the scene from the first'th on.
+        internal static void Wake(int first)
+        {
+            foreach (MonoBehaviour b in Objects.Skip(first).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
             {
                 Call(b, "Awake");
             }

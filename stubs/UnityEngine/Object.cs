@@ -30,12 +30,10 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
+            int first = Engine.Objects.Count;
             GameObject clone = original.Clone(null);
             clone.transform.position = position;
-            foreach (MonoBehaviour b in clone.GetComponentsInChildren<MonoBehaviour>())
-            {
-                Engine.Call(b, "Awake");
-            }
+            Engine.Wake(first);
             return clone;
         }
 
@@ -98,23 +96,6 @@ namespace UnityEngine
                 {
                     found = child.gameObject.GetComponentInChildren<T>();
                 }
-            }
-            return found;
-        }
-
-        internal List<T> GetComponentsInChildren<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in components)
-            {
-                if (c is T t)
-                {
-                    found.Add(t);
-                }
-            }
-            foreach (Transform child in transform.children)
-            {
-                found.AddRange(child.gameObject.GetComponentsInChildren<T>());
             }
             return found;
         }
