@@ -33,6 +33,7 @@ public class ControlDuelo : MonoBehaviour
     private int Duelo = 1;
 
     private bool ReinicarTodo = true;
+    private bool Saliendo = false;
 
     public AudioSource miAudioMusica;
     private AudioSource miAudio1;
@@ -127,10 +128,10 @@ public class ControlDuelo : MonoBehaviour
 
                     StartCoroutine(AnalizarResultado());
                 }
-                else
+                else if (Saliendo == false)
                 {
-                    // This also stops IniciarCombate and any running Reiniciar. Comenzar stays
-                    // true, so the player can press again.
+                    // This also stops IniciarCombate and any running Reiniciar, but not Atras once
+                    // the player is leaving. Comenzar stays true, so the player can press again.
                     StopAllCoroutines();
                 }
             }
@@ -144,6 +145,7 @@ public class ControlDuelo : MonoBehaviour
     
     private IEnumerator Atras()
     {
+        Saliendo = true;
         Fade.GetComponent<Animator>().SetTrigger("FadeOut");
         for(int i = 0; i < 5; i++)
         {
@@ -409,7 +411,7 @@ public class ControlDuelo : MonoBehaviour
             ReinicarTodo = true;
             Sakai.ResetTrigger("Ataca");
 
-            if (Vida > 0)
+            if (Vida > 0 && Saliendo == false)
             {
                 // Stopping all coroutines kills any EnemigoAI still running from extra presses, as
                 // well as this coroutine. IniciarCombate is started after the stop, so it

@@ -6,6 +6,7 @@ public class IntroValvaFen : MonoBehaviour
 {
     public GameObject Fade;
     string NombreEscenaInicial = "main";
+    AsyncOperation ao;
 
     public void Awake()
     {
@@ -27,15 +28,14 @@ public class IntroValvaFen : MonoBehaviour
 
         }
 
-        // Preloads the menu but holds activation; Comezar loads it again with a blocking
-        // LoadScene.
-        AsyncOperation ao = SceneManager.LoadSceneAsync(NombreEscenaInicial);
+        // Preloads the menu but holds activation; Comezar lets it open.
+        ao = SceneManager.LoadSceneAsync(NombreEscenaInicial);
         ao.allowSceneActivation = false;
     }
 
     public void Comezar()
     {
-        SceneManager.LoadScene(NombreEscenaInicial);
+        ao.allowSceneActivation = true;
     }
 
 }

@@ -19,9 +19,9 @@ public class Manzana : MonoBehaviour
             m1 = Instantiate(Mitad1, new Vector3(7.5f, -1, 0), Quaternion.identity);
             m2 = Instantiate(Mitad2, new Vector3(7.5f, -1, 0), Quaternion.identity);
 
-            m1.GetComponent<Rigidbody2D>().AddForce(new Vector2(-1, 2), ForceMode2D.Force);
+            m1.GetComponent<Rigidbody2D>().AddForce(new Vector2(-1, 2), ForceMode2D.Impulse);
             m1.GetComponent<Rigidbody2D>().AddTorque(50);
-            m2.GetComponent<Rigidbody2D>().AddForce(new Vector2(1, 1), ForceMode2D.Force);
+            m2.GetComponent<Rigidbody2D>().AddForce(new Vector2(1, 1), ForceMode2D.Impulse);
             m2.GetComponent<Rigidbody2D>().AddTorque(-50);
 
             Destroy(m1, 1);

@@ -127,8 +127,13 @@ namespace UnityEngine
                 toDestroy.Remove(d);
                 Kill(d.obj);
             }
-            string next = sceneToLoad ?? loading.FirstOrDefault(op => op.allowSceneActivation)?.sceneName;
-            sceneToLoad = null;
+            // A load held back by allowSceneActivation stalls every load behind it.
+            AsyncOperation held = loading.FirstOrDefault();
+            string next = held == null ? sceneToLoad : held.allowSceneActivation ? held.sceneName : null;
+            if (held == null)
+            {
+                sceneToLoad = null;
+            }
             if (next != null)
             {
                 Load(next);
