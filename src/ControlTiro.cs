@@ -295,7 +295,7 @@ public class ControlTiro : MonoBehaviour
         txtMensaje.SetActive(true);
 
         Sakai.SetBool("Feliz", true);
-        // Shows the old count plus "+ 1" before the increment; line 315 later shows the new total.
+        // Shows the old count plus "+ 1" before the increment; the end of Reinicia shows the total.
         txtFlechas.text = "  = " + Flechas.ToString() + " + 1";
         Flechas++;
 
