@@ -20,8 +20,7 @@ public class MainMenu : MonoBehaviour
         Fade.SetActive(true);
 
         // Value 0 means music was turned off; 1 (or no key) leaves it playing.
-        int YaIniciado = PlayerPrefs.GetInt("Musica", 1);
-        if (YaIniciado == 0) // Musica = off
+        if (PlayerPrefs.GetInt("Musica", 1) == 0) // Musica = off
         {
             miAudio.Stop();
             Musica = false;
